@@ -146,7 +146,7 @@ namespace cyveTra
 		    }
 		    else if (targetObjType == TargetObjectType.Active)
 		    {
-			    return plyGraph.activeGO;
+			    return plyDataObject.activeGO;
 		    }
 		    else if (targetObjType == TargetObjectType.Name)
 		    {
