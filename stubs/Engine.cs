@@ -86,7 +86,7 @@ namespace UnityEngine
 		/// </summary>
 		public Component GetComponent(string type)
 		{
-			return components.Find(c => c.GetType().Name == type || c.GetType().FullName == type);
+			return components.Find(c => c.GetType().Name == type);
 		}
 
 		public T AddComponent<T>() where T : Component, new()
