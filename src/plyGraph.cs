@@ -64,12 +64,13 @@ namespace cyveTra
 				node.Awake(this);
 			}
 			Languages.Instance.RegisterLanguageChangeListener(UpdateStrings);
+			UpdateStrings();
 			current = nodes.Find(n => n is plyNode_Start);
 			entered = false;
 		}
 
 		/// <summary>
-		/// Lets every node refresh its strings after a language change.
+		/// Lets every node refresh its strings when the graph wakes and after a language change.
 		/// </summary>
 		private void UpdateStrings()
 		{

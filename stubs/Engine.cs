@@ -34,7 +34,7 @@ namespace UnityEngine
 	/// </summary>
 	public class Object
 	{
-		public string name { get; set; } = "";
+		public virtual string name { get; set; } = "";
 
 		/// <summary>
 		/// The first component in the scene that is of the given type, or null.
@@ -126,6 +126,11 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		public GameObject gameObject { get; internal set; }
+
+		/// <summary>
+		/// The name of the GameObject that holds this component.
+		/// </summary>
+		public override string name { get => gameObject.name; set => gameObject.name = value; }
 	}
 
 	/// <summary>

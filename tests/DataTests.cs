@@ -109,6 +109,7 @@ namespace cyveTra.Tests
 			md.SetValue(go.AddComponent<TestProvider>());
 			Assert.Equal(plyMetaData.DataType.UnityObject, md.dataType);
 			Assert.True(md.TryGetGameObject(out GameObject owner) && owner == go);
+			Assert.Equal(go.name, md.ToString());
 
 			md.SetValue(-2.7f);
 			Assert.True(md.TryGetInt(out int i) && i == -2);

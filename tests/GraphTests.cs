@@ -195,9 +195,10 @@ namespace cyveTra.Tests
 		{
 			ScriptNode node = new ScriptNode();
 			Start(Chain(new plyNode_Start(), node));
+			Assert.Equal(1, node.stringsUpdated);
 			Languages.Instance.SetActiveLanguage("fr");
 			Languages.Instance.SetActiveLanguage("default");
-			Assert.Equal(2, node.stringsUpdated);
+			Assert.Equal(3, node.stringsUpdated);
 		}
 
 		[Fact]
