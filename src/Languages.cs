@@ -59,6 +59,11 @@ namespace cyveTra
         /// The current strings asset binded to that language.
         /// </summary>
         StringsAsset stringsAsset;
+
+        /// <summary>
+        /// True, while the default language is the active one.
+        /// </summary>
+        bool activeLanguageIsDefault;
         
         /// <summary>
         /// The registered objects that want to be notified of a language change.
@@ -81,7 +86,8 @@ namespace cyveTra
 				language = null;
 			}
 
-			if(string.IsNullOrEmpty(language))
+			activeLanguageIsDefault = string.IsNullOrEmpty(language);
+			if(activeLanguageIsDefault)
 			{
 				// Reset the strings file, so we are back to default.
 				stringsAsset = Resources.Load<StringsAsset>("strings");
@@ -117,15 +123,14 @@ namespace cyveTra
 		}
 
         /// <summary>
-        /// True, if no strings asset is loaded for the active language.
+        /// True, if the default language is active.
         /// </summary>
 		public bool ActiveLanguageIsDefault
 		{
 			get
 			{
-				// This is true both when no language was set and when the default asset itself
-				// failed to load.
-				return stringsAsset == null;
+				// This is true when no language was set, even if the default asset failed to load.
+				return activeLanguageIsDefault;
 			}
 		}
 				

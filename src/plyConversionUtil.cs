@@ -38,9 +38,8 @@ namespace cyveTra
 		}
 		
 		public static byte[] GetBytes(byte v) {
-			// Widened to short, so one byte becomes two bytes, low byte first on little-endian
-			// hosts; ToByte reads only the first byte.
-			return BitConverter.GetBytes((short)v);
+			// Written as two bytes, low byte first on every host; ToByte reads only the first byte.
+			return new byte[] { v, 0 };
 		}
 		
 		public static byte[] GetBytes(int v) {
@@ -180,8 +179,7 @@ namespace cyveTra
 		}
 		
 		/// <summary>
-		/// Reads only the first byte, which pairs with the two-byte layout GetBytes(byte) writes on
-		/// little-endian hosts.
+		/// Reads only the first byte, which pairs with the two-byte layout GetBytes(byte) writes.
 		/// </summary>
 		public static byte ToByte(byte[] value) {
 			return value[0];

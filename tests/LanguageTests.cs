@@ -16,6 +16,7 @@ namespace cyveTra.Tests
 			Assert.True(languages.SetActiveLanguage("Default"));
 			Assert.Equal("Hello", languages.GetString(1));
 			Assert.Equal("", languages.GetString(0));
+			Assert.True(languages.ActiveLanguageIsDefault);
 
 			Assert.True(languages.SetActiveLanguage("fr"));
 			Assert.Equal("Bonjour", languages.GetString(1));
@@ -24,7 +25,7 @@ namespace cyveTra.Tests
 			string log = Scene.Log(() => Assert.False(languages.SetActiveLanguage("xx")));
 			Assert.Contains("[xx]", log);
 			Assert.Equal("", languages.GetString(1));
-			Assert.True(languages.ActiveLanguageIsDefault);
+			Assert.False(languages.ActiveLanguageIsDefault);
 			Assert.Equal(3, told);
 			languages.SetActiveLanguage(null);
 		}
